@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class PCBuild : AdsProviderBase
+{
+    public PCBuild() : base()
+    {
+    }
+
+    /// <summary>
+    /// Empty override, so the base reset of IsBeingShown does not run here.
+    /// </summary>
+    public override void Initialize()
+    {
+    }
+
+    public override bool IsRewardedVideoAdReady()
+    {
+        return true;
+    }
+
+    public override bool IsVideoAdReady()
+    {
+        return true;
+    }
+
+    public override void ShowVideoAd()
+    {
+        Debug.Log("There will be shown video ad");
+    }
+}
