@@ -13,7 +13,7 @@ using UnityEngine.UI;
 public static class Host
 {
     public static MainControlScript Control;
-    public static GameObject Replay;
+    public static GameObject Replay, BoardButton;
 
     public static void Main()
     {
@@ -62,6 +62,7 @@ public static class Host
         Control.SoundAfterDeath = new AudioClip { name = "Death" };
 
         Control.MessageBoard = Make("MessageBoard", null);
+        BoardButton = Wire(Make("MessageButton", Control.MessageBoard), Control, "MessageButtonAction");
         Control.IsejimoMyg = Wire(Make("IsejimoMyg", Control.MessageBoard), Control, "MessageCanvasExit");
     }
 
@@ -101,6 +102,12 @@ public static class Host
             case "restart":
                 reached = Press(Replay);
                 break;
+            case "update":
+                reached = Press(BoardButton);
+                break;
+            case "close":
+                reached = Press(Control.IsejimoMyg);
+                break;
             default:
                 return "unknown command: " + line;
         }
@@ -124,8 +131,9 @@ public static class Host
     static string State()
     {
         AudioSource music = Control.MuzikosGrotuvas.GetComponent<AudioSource>();
-        return string.Format(CultureInfo.InvariantCulture, "score {0} | started {1} | dead {2} | death canvas {3} score \"{4}\" best \"{5}\" | camera {6:0.00} | tiles {7} | music \"{8}\" playing {9}",
+        return string.Format(CultureInfo.InvariantCulture, "score {0} | started {1} | dead {2} | death canvas {3} score \"{4}\" best \"{5}\" | camera {6:0.00} | tiles {7} | music \"{8}\" playing {9} | board {10} exit {11}",
             MainControlScript.ScoreNumber, MainControlScript.Started, MainControlScript.Death, Control.DeadCanvas.activeInHierarchy, Control.DeadCanvasScore.text, Control.DeadCanvasBestScore.text,
-            Control.transform.position.y, Engine.Objects.Count(o => o.GetComponent<ScriptForKeys>() != null), music.clip == null ? string.Empty : music.clip.name, music.isPlaying);
+            Control.transform.position.y, Engine.Objects.Count(o => o.GetComponent<ScriptForKeys>() != null), music.clip == null ? string.Empty : music.clip.name, music.isPlaying,
+            Control.MessageBoard.activeInHierarchy, Control.IsejimoMyg.activeInHierarchy);
     }
 }
