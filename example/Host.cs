@@ -13,7 +13,9 @@ using UnityEngine.UI;
 public static class Host
 {
     public static MainControlScript Control;
-    public static GameObject Replay, BoardButton;
+    public static GameObject Replay, BoardButton, Playlist, Refresh, PlaylistUrl;
+    public static GameObject[] Songs;
+    public static Text[] Labels;
 
     public static void Main()
     {
@@ -58,12 +60,23 @@ public static class Host
         Replay = Wire(Make("Replay", Control.DeadCanvas), Control, "StartOver");
 
         Control.MuzikosGrotuvas = Make("Music", null, typeof(AudioSource));
-        Control.MuzikosGrotuvas.GetComponent<AudioSource>().clip = new AudioClip { name = "Opening - Tap & Rise" };
+        Control.MuzikosGrotuvas.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Music/Opening - Tap & Rise");
         Control.SoundAfterDeath = new AudioClip { name = "Death" };
 
         Control.MessageBoard = Make("MessageBoard", null);
         BoardButton = Wire(Make("MessageButton", Control.MessageBoard), Control, "MessageButtonAction");
         Control.IsejimoMyg = Wire(Make("IsejimoMyg", Control.MessageBoard), Control, "MessageCanvasExit");
+
+        Playlist = Make("Playlist", null);
+        Songs = new GameObject[5];
+        Labels = new Text[5];
+        for (int i = 0; i < 5; i++)
+        {
+            Songs[i] = Wire(Make("M" + (i + 1), Playlist), Control, "ActionPlayListItem");
+            Labels[i] = Make("Label", Songs[i], typeof(Text)).GetComponent<Text>();
+        }
+        Refresh = Wire(Make("Refresh", Playlist), Control, "ActionPlayListRefresh");
+        PlaylistUrl = Wire(Make("PlaylistUrl", null), Control, "ActionPlayListUrl");
     }
 
     static GameObject Make(string name, GameObject parent, params Type[] components)
@@ -108,6 +121,15 @@ public static class Host
             case "close":
                 reached = Press(Control.IsejimoMyg);
                 break;
+            case "song":
+                reached = Press(Songs[int.Parse(words[1]) - 1]);
+                break;
+            case "refresh":
+                reached = Press(Refresh);
+                break;
+            case "songs-url":
+                reached = Press(PlaylistUrl);
+                break;
             default:
                 return "unknown command: " + line;
         }
@@ -131,9 +153,10 @@ public static class Host
     static string State()
     {
         AudioSource music = Control.MuzikosGrotuvas.GetComponent<AudioSource>();
-        return string.Format(CultureInfo.InvariantCulture, "score {0} | started {1} | dead {2} | death canvas {3} score \"{4}\" best \"{5}\" | camera {6:0.00} | tiles {7} | music \"{8}\" playing {9} | board {10} exit {11}",
+        return string.Format(CultureInfo.InvariantCulture, "score {0} | started {1} | dead {2} | death canvas {3} score \"{4}\" best \"{5}\" | camera {6:0.00} | tiles {7} | music \"{8}\" playing {9} | board {10} exit {11} | playlist {12} [{13}] | link {14}",
             MainControlScript.ScoreNumber, MainControlScript.Started, MainControlScript.Death, Control.DeadCanvas.activeInHierarchy, Control.DeadCanvasScore.text, Control.DeadCanvasBestScore.text,
             Control.transform.position.y, Engine.Objects.Count(o => o.GetComponent<ScriptForKeys>() != null), music.clip == null ? string.Empty : music.clip.name, music.isPlaying,
-            Control.MessageBoard.activeInHierarchy, Control.IsejimoMyg.activeInHierarchy);
+            Control.MessageBoard.activeInHierarchy, Control.IsejimoMyg.activeInHierarchy,
+            Playlist.activeInHierarchy, string.Join(" / ", Labels.Select(l => l.text)), PlaylistUrl.activeInHierarchy);
     }
 }
