@@ -49,7 +49,10 @@ public class AdsManager
     {
         switch (adsProvider)
         {
-            // Every enum value, including unknown ones, falls back to Unity Ads.
+            case global::AdsProvider.PCBuild:
+                AdsProvider = new PCBuild();
+                break;
+            // Unknown values fall back to Unity Ads.
             case global::AdsProvider.UnityAds:
             default:
                 AdsProvider = new UnityAds();

@@ -3,5 +3,6 @@
 /// </summary>
 public enum AdsProvider
 {
-    UnityAds = 0
+    UnityAds = 0,
+    PCBuild = 1
 }
