@@ -112,6 +112,13 @@ public class MainControlScript : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        // Each scene load subscribes a new instance in Start, so a destroyed one lets go of the
+        // fetch.
+        RemoteSettings.Updated -= HandleRemoteUpdate;
+    }
+
     System.Collections.IEnumerator LoadPlayList(float waitTime)
     {
         yield return new WaitForSeconds(waitTime);
@@ -240,10 +247,15 @@ public class MainControlScript : MonoBehaviour
             ? MuzikosGrotuvas.GetComponent<AudioSource>().clip.name.Substring(0, MuzikosGrotuvas.GetComponent<AudioSource>().clip.name.IndexOf(" - ")).Trim()
             : string.Empty;
 
-        // Needs at least five playlist entries; if the current song is not in the first five, it
-        // replaces a random one so it is always listed.
-        if (!playlist[0].Contains(currentGame) && !playlist[1].Contains(currentGame) && !playlist[2].Contains(currentGame) && !playlist[3].Contains(currentGame) && !playlist[4].Contains(currentGame))
-            playlist[UnityEngine.Random.Range(0, 5)] = MuzikosGrotuvas.GetComponent<AudioSource>().clip.name;
+        // If the current song is not in the first five, it replaces a random one, or is added to a
+        // shorter list, so it is always listed.
+        if (!playlist.Take(5).Any(song => song.Contains(currentGame)))
+        {
+            if (playlist.Count < 5)
+                playlist.Add(MuzikosGrotuvas.GetComponent<AudioSource>().clip.name);
+            else
+                playlist[UnityEngine.Random.Range(0, 5)] = MuzikosGrotuvas.GetComponent<AudioSource>().clip.name;
+        }
 
 
         if (GameObject.Find("Playlist"))
@@ -306,10 +318,10 @@ public class MainControlScript : MonoBehaviour
 
     public void Randomize(List<string> list)
     {
-        // Range(0, i) never picks i itself, so an element is never left in place by its own swap.
+        // Range with int arguments excludes the maximum, so i + 1 lets an element stay in place.
         for (int i = list.Count - 1; i > 0; i--)
         {
-            int j = UnityEngine.Random.Range(0, i);
+            int j = UnityEngine.Random.Range(0, i + 1);
             string expose = list[i];
             list[i] = list[j];
             list[j] = expose;
@@ -337,6 +349,10 @@ public class MainControlScript : MonoBehaviour
 
     void HandleRemoteUpdate()
     {
+        // A run whose speed-up has begun keeps the speed it reached; the fetched one is saved for
+        // the next start.
+        float reachedSpeed = SpeedToTheTop;
+
         AdOn = RemoteSettings.GetBool("AdOn", true);
         AdInt = RemoteSettings.GetInt("AdInt", 2);
 
@@ -387,5 +403,7 @@ public class MainControlScript : MonoBehaviour
 
         // Re-reading from PlayerPrefs keeps the static values and the saved values the same.
         LoadSettings();
+        if (second)
+            SpeedToTheTop = reachedSpeed;
     }
 }

@@ -90,7 +90,7 @@ namespace UnityEngine
             return Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.Components.OfType<MonoBehaviour>()).ToList();
         }
 
-        static void Call(MonoBehaviour behaviour, string method)
+        internal static void Call(MonoBehaviour behaviour, string method)
         {
             MethodInfo found = behaviour.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
             if (found != null)

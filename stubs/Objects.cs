@@ -49,6 +49,9 @@ namespace UnityEngine
 
         public static void Destroy(Object obj)
         {
+            GameObject destroyed = obj as GameObject;
+            if (destroyed != null && !obj.Destroyed)
+                destroyed.Components.OfType<MonoBehaviour>().Where(b => b.Awoken).ToList().ForEach(b => Engine.Call(b, "OnDestroy"));
             obj.Destroyed = true;
             Engine.Objects.Remove(obj as GameObject);
         }
