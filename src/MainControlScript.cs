@@ -26,7 +26,7 @@ public class MainControlScript : MonoBehaviour
 
     private float AxisofY;
     private int LastPosition;
-    private int q;
+    private int Lane;
     public GameObject TheTiles;
     public float[] WhereSpawnXTiles;
     public GameObject TheMainUICanvas;
@@ -39,7 +39,7 @@ public class MainControlScript : MonoBehaviour
     public Text DeadCanvasBestScore;
     public GameObject DeadCanvas;
     public GameObject CanvasWhilePlaying;
-    private bool first, second;
+    private bool DeathSoundPlayed, SpeedUpStarted;
     private float SpeedToTheTop = 7.2f;
     private float SpeedToTheTopInc = 0.2f;
     public AudioClip SoundAfterDeath;
@@ -53,18 +53,18 @@ public class MainControlScript : MonoBehaviour
     {
         // Redraws until the lane differs from the previous one, so two tiles never stack in the
         // same lane.
-        LastPosition = q;  //Used to randomize so we don't get same tiles all the time
-        while (q == LastPosition)
+        LastPosition = Lane;  //Used to randomize so we don't get same tiles all the time
+        while (Lane == LastPosition)
         {
             // Range with int arguments excludes the maximum, giving lanes 0 to 3, so
             // WhereSpawnXTiles needs at least four entries.
-            q = UnityEngine.Random.Range(0, 4);
+            Lane = UnityEngine.Random.Range(0, 4);
         }
 
         KeysPozY += 127.1f;  //Each tile has a height of 127.1 px, so each tile must spawn after the other on the previous tile's
 
         GameObject Tiles = GameObject.Instantiate(TheTiles);
-        Tiles.GetComponent<RectTransform>().anchoredPosition = new Vector3(WhereSpawnXTiles[q], KeysPozY, transform.position.z); //This is to where the tiles will spawn each time
+        Tiles.GetComponent<RectTransform>().anchoredPosition = new Vector3(WhereSpawnXTiles[Lane], KeysPozY, transform.position.z); //This is to where the tiles will spawn each time
         Tiles.transform.SetParent(TheMainUICanvas.transform, false);
     }
 
@@ -177,9 +177,9 @@ public class MainControlScript : MonoBehaviour
             Invoke("Activatecanvas", 1);    //Activates the death canvas to so the player can see the score and replay the game
             CanvasWhilePlaying.SetActive(false);        //Dissapears the ingame score
 
-            if (first == false)     //Plays the sound of you losing and the background music stops
+            if (DeathSoundPlayed == false)     //Plays the sound of you losing and the background music stops
             {
-                first = true;
+                DeathSoundPlayed = true;
                 MuzikosGrotuvas.GetComponent<AudioSource>().Stop();
                 GetComponent<AudioSource>().PlayOneShot(SoundAfterDeath);
             }
@@ -198,9 +198,9 @@ public class MainControlScript : MonoBehaviour
             AxisofY += 2.45f;
             CreateTheTiles();
         }
-        if (Started && second == false) //This makes to play the music when you start the game
+        if (Started && SpeedUpStarted == false) //This makes to play the music when you start the game
         {
-            second = true;
+            SpeedUpStarted = true;
             InvokeRepeating("Greitekzirge", 0f, 3f);    //Starts the algorythm thats creating the speed up of camera each couple of seconds
             // Playback skips the first StartingTimeForSong seconds of the clip.
             MuzikosGrotuvas.GetComponent<AudioSource>().time = StartingTimeForSong;
@@ -322,9 +322,9 @@ public class MainControlScript : MonoBehaviour
         for (int i = list.Count - 1; i > 0; i--)
         {
             int j = UnityEngine.Random.Range(0, i + 1);
-            string expose = list[i];
+            string temp = list[i];
             list[i] = list[j];
-            list[j] = expose;
+            list[j] = temp;
         }
     }
 
@@ -403,7 +403,7 @@ public class MainControlScript : MonoBehaviour
 
         // Re-reading from PlayerPrefs keeps the static values and the saved values the same.
         LoadSettings();
-        if (second)
+        if (SpeedUpStarted)
             SpeedToTheTop = reachedSpeed;
     }
 }

@@ -8,13 +8,13 @@ public class ScriptForKeys : MonoBehaviour
 {
     private bool DidPress;
     public GameObject taskaskurmire;
-    private bool First;
-    private bool Second;
+    private bool DeathTriggered;
+    private bool Scored;
     public int IDFOrTheTiles;
 
     public void disablebutton()
     {
-        if (Second == false)    //Basicly starts the game when you tap the very first tile, basicly sets all stuff off
+        if (Scored == false)    //Basicly starts the game when you tap the very first tile, basicly sets all stuff off
         {
             // Tile 0 scores but does not start the scroll; any other tile's first tap starts the
             // game.
@@ -24,7 +24,7 @@ public class ScriptForKeys : MonoBehaviour
             }
             MainControlScript.ScoreNumber++;           //Adds 1 to the finals score
             // Guards the score so one tile adds at most one point.
-            Second = true;        //Makes sure this only happens once per tile
+            Scored = true;        //Makes sure this only happens once per tile
         }
         GetComponent<Button>().interactable = false;   //Makes the tile click only once, so it cannot be double clicked
         DidPress = true;      //Makes the differences what tiles you did or didn't press
@@ -43,13 +43,13 @@ public class ScriptForKeys : MonoBehaviour
 
         if (DidPress == false)        //Only a tile that wasn't pressed can end the game
         {
-            // A tile more than 5 units below the camera while unpressed ends the run; First stops
-            // the trigger repeating.
-            if (taskaskurmire.transform.position.y < Camera.main.transform.position.y - 5 && First == false) //This basicly does the main mechanic where you lose when the tile is falling at certain distance from the camera, distance of 5 was for the sake of you so the tile disappears off the camera's view
+            // A tile more than 5 units below the camera while unpressed ends the run;
+            // DeathTriggered stops the trigger repeating.
+            if (taskaskurmire.transform.position.y < Camera.main.transform.position.y - 5 && DeathTriggered == false) //This basicly does the main mechanic where you lose when the tile is falling at certain distance from the camera, distance of 5 was for the sake of you so the tile disappears off the camera's view
             {
                 MainControlScript.Death = true;           //Makes the game end so the actions after the player dies can happen
                 GetComponent<Animator>().SetTrigger("Pressed");           //Flashes the animation of wrong tile being pressed
-                First = true;               //Used so the awkwardness of repeatedly calling the things to be called doesn't happen
+                DeathTriggered = true;               //Used so the awkwardness of repeatedly calling the things to be called doesn't happen
             }
         }
         // Any tile, pressed or not, is removed at 10 units below the camera, after the death check
