@@ -98,14 +98,13 @@ public class MainControlScript : MonoBehaviour
             MessageBoard.SetActive(false);
         }
 
-        AdsManager.Instance.Initialize(global::AdsProvider.UnityAds);
+        AdsManager.Instance.Initialize(AdsProvider.UnityAds);
 
         Started = false;
         DeadCanvas.SetActive(false);
         ScoreNumber = 0;
         Death = false;
 
-        // Runs four times, not five, because i starts at 1.
         for (int i = 1; i < 6; i++) // Used only 5 tiles to save some memory and make it run a little faster
         {
             CreateTheTiles();
@@ -280,9 +279,7 @@ public class MainControlScript : MonoBehaviour
 
     public void ActionPlayListItem()
     {
-        var eventSystem = EventSystem.current;
-
-        GameObject pressedButton = eventSystem.currentSelectedGameObject;
+        GameObject pressedButton = EventSystem.current.currentSelectedGameObject;
         string ButtonPressName = pressedButton.GetComponentInChildren<Text>().text;
         int playonBtn = 0;
 
